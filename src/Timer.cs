@@ -71,6 +71,8 @@ public class Timer : MonoBehaviour {
 	}
 
 	private string formatTime(float t){
+		// A negative time takes its sign in front of the formatted amount.
+		if (t < 0) return "-" + formatTime (-t);
 		int wholePart = (int) t;
 		// Truncates to hundredths: 12.345 gives 12 and 1234 - 1200 = 34, so "12.34".
 		int decimalPart = ((int) (t * 100)) - (wholePart*100);
