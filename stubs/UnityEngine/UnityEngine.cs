@@ -132,7 +132,7 @@ namespace UnityEngine {
 	}
 
 	public class GameObject : Object {
-		static List<GameObject> scene = new List<GameObject> ();
+		internal static List<GameObject> scene = new List<GameObject> ();
 		internal List<Component> components = new List<Component> ();
 		public string name;
 		public string tag = "Untagged";
@@ -182,10 +182,6 @@ namespace UnityEngine {
 
 		internal static IEnumerable<GameObject> active () {
 			return scene.Where (o => o.activeInHierarchy).ToList ();
-		}
-
-		internal static void clear () {
-			scene.Clear ();
 		}
 	}
 
@@ -268,7 +264,7 @@ namespace UnityEngine {
 		}
 
 		public static void clear () {
-			GameObject.clear ();
+			GameObject.scene.Clear ();
 			routines.Clear ();
 		}
 
