@@ -29,12 +29,19 @@ public class WayManager : MonoBehaviour {
 		// Runs once per blocked destination; setDestination clears pathCalculated to trigger it.
 		if (destinationSet && !pathCalculated) {
 			Waypoint from = getClosestAccessible(gameObject.transform.position);
+			Waypoint to = getClosestAccessible(destination);
+			// With no waypoint in sight of the agent or of the destination, it stays where it is.
+			if (from == null || to == null) {
+				destinationSet = false;
+				return;
+			}
 			// Head first to the nearest visible waypoint; popping the stack then continues the
 			// route.
 			nextPoint = from.getPosition ();
-			findPath(from,getClosestAccessible(destination));
+			// With no route between them, it stays too.
+			destinationSet = findPath(from,to);
 
-			pathCalculated = true;
+			pathCalculated = destinationSet;
 		} 
 
 		if(pathCalculated){
@@ -144,12 +151,13 @@ public class WayManager : MonoBehaviour {
 			} 
 		}
 
-		// Clear line of sight skips the waypoint search entirely.
+		// Clear line of sight skips the waypoint search entirely and drops any earlier route.
 		if (hitWalls == 0) {
 			destinationSet = true;
 			pathCalculated = true;
 			destination = destin;
 			nextPoint = destin;
+			completePath.Clear();
 		} else {
 			destinationSet = true;
 			destination = destin;

@@ -18,7 +18,12 @@ public class JobsTest {
 	[Fact]
 	public void agentGoesRoundTheWallThenStraight () {
 		WayManager agent = Scenes.navigation ();
+		WayManager lost = new GameObject ("Lost").AddComponent<WayManager> ();
+		lost.tag = "None";
+		lost.transform.position = new Vector3 (-5f, 0f, -1f);
 		frames (1);
+		// No waypoint in sight: it stays, and nothing throws.
+		lost.setDestination (new Vector3 (5f, 0f, 0f));
 		Waypoint[] points = GameObject.FindGameObjectsWithTag ("Waypoint").Select (o => o.GetComponent<Waypoint> ()).ToArray ();
 		Assert.DoesNotContain (points [2], points [0].getNeighbors ());
 		Assert.Contains (points [2], points [1].getNeighbors ());
@@ -34,6 +39,14 @@ public class JobsTest {
 		agent.setDestination (new Vector3 (5f, 0f, -5f));
 		frames (1);
 		Assert.Equal (new Vector3 (5f, 0f, -1.25f), agent.transform.position);
+		Assert.Equal (new Vector3 (-5f, 0f, -1f), lost.transform.position);
+
+		// A route left half walked is dropped for a destination in clear sight.
+		agent.setDestination (new Vector3 (-5f, 0f, 0f));
+		frames (2);
+		agent.setDestination (new Vector3 (5f, 0f, -5f));
+		frames (6);
+		Assert.Equal (new Vector3 (5f, 0f, -5f), agent.transform.position);
 	}
 
 	[Fact]
