@@ -16,26 +16,26 @@ public class Timer : MonoBehaviour {
 
 	public void tick(){
 		running = true;
-		Text unityLogoText = texts[3];
-		unityLogoText.gameObject.SetActive(true);
-		unityLogoText.enabled = true;
-		unityLogoText.text = "GO GO GO!";
-		unityLogoText.GetComponent<Disappear>().disappearAfter(1f);
+		Text bannerText = texts[3];
+		bannerText.gameObject.SetActive(true);
+		bannerText.enabled = true;
+		bannerText.text = "GO GO GO!";
+		bannerText.GetComponent<Disappear>().disappearAfter(1f);
 	}
 
 	public void tock(){
 		running = false;
 
-		Text unityLogoText = texts[3];
-		unityLogoText.gameObject.SetActive(true);
-		unityLogoText.enabled = true;
-		unityLogoText.text = "FINISH";
+		Text bannerText = texts[3];
+		bannerText.gameObject.SetActive(true);
+		bannerText.enabled = true;
+		bannerText.text = "FINISH";
 
-		Text unityLogoText2 = texts[7];
-		unityLogoText2.gameObject.SetActive(true);
-		unityLogoText2.enabled = true;
+		Text finalTimeText = texts[7];
+		finalTimeText.gameObject.SetActive(true);
+		finalTimeText.enabled = true;
 		outputtime = formatTime (time);
-		unityLogoText2.text = "your time is: " + outputtime;
+		finalTimeText.text = "your time is: " + outputtime;
 
 		StartCoroutine(waitAndShow());
 
@@ -64,8 +64,7 @@ public class Timer : MonoBehaviour {
 			time += Time.deltaTime;
 		}
 		//display
-		Text timeText = texts[0];
-		timeText.text = formatTime(time);
+		texts[0].text = formatTime(time);
 		texts[4].text = formatTime(adds);
 		texts [5].text = formatTime(subs);
 	}
