@@ -97,11 +97,11 @@ public class WayManager : MonoBehaviour {
 	}
 	
 	bool findPath(Waypoint from, Waypoint to){
-		bool[] v = new bool[allWaypoints.Length];
+		bool[] visited = new bool[allWaypoints.Length];
 		completePath = new Stack<Waypoint>();
 		for(int i = 0; i < allWaypoints.Length; i++)
-			v[i] = false;
-		if(path(v, from, to) != null) {
+			visited[i] = false;
+		if(path(visited, from, to) != null) {
 			return true;
 		}
 		return false;
@@ -120,9 +120,9 @@ public class WayManager : MonoBehaviour {
 		
 		Waypoint[] neighbors = from.getNeighbors();
 		
-		for(int frum = 0; frum < allWaypoints.Length; frum++)
-			if(!visited[frum] && from.getID () == allWaypoints[frum].getID()){
-				visited[frum] = true;
+		for(int fromIndex = 0; fromIndex < allWaypoints.Length; fromIndex++)
+			if(!visited[fromIndex] && from.getID () == allWaypoints[fromIndex].getID()){
+				visited[fromIndex] = true;
 				foreach(Waypoint w in neighbors)
 					for(int neighb = 0; neighb < allWaypoints.Length; neighb++)
 						if(w.getID () == allWaypoints[neighb].getID() && !visited[neighb]){
@@ -133,7 +133,7 @@ public class WayManager : MonoBehaviour {
 							}
 						}
 				// Cleared on backtrack so other branches may still pass through this node.
-				visited[frum] = false;
+				visited[fromIndex] = false;
 			}
 		return null;
 	}
