@@ -70,12 +70,11 @@ public class WayManager : MonoBehaviour {
 		Waypoint minPoint = null;
 
 		foreach(Waypoint w in allWaypoints){
-			Vector3 a = pos;
 			Vector3 b = w.getPosition();
 			
-			float dist = Vector3.Distance(a,b);
+			float dist = Vector3.Distance(pos,b);
 			
-			RaycastHit[] hit = Physics.RaycastAll (a, b - a, dist);
+			RaycastHit[] hit = Physics.RaycastAll (pos, b - pos, dist);
 			if (hit.Length == 0 && dist < minDist) {
 				minPoint = w;
 				minDist = dist;
@@ -140,9 +139,8 @@ public class WayManager : MonoBehaviour {
 	
 	public void setDestination(Vector3 destin){
 		Vector3 a = transform.position;
-		Vector3 b = destin;
-		float dist = Vector3.Distance(a,b);
-		RaycastHit[] hit = Physics.RaycastAll (a, b - a, dist);
+		float dist = Vector3.Distance(a,destin);
+		RaycastHit[] hit = Physics.RaycastAll (a, destin - a, dist);
 		int hitWalls = 0;
 		foreach (RaycastHit h in hit) {
 			if (h.transform.gameObject.tag.Equals ("Enviroment")) {
