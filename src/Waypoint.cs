@@ -42,8 +42,7 @@ public class Waypoint : MonoBehaviour{
 	}
 	
 	GameObject[] findAll(){
-		GameObject[] everyWay = GameObject.FindGameObjectsWithTag(gameObject.tag);
-		return everyWay;
+		return GameObject.FindGameObjectsWithTag(gameObject.tag);
 	}
 	
 	int countReachable(GameObject[] possible){
